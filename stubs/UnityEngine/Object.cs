@@ -70,7 +70,8 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = AddComponent<Transform>();
+			transform = new Transform();
+			Attach(transform);
 			Engine.objects.Add(this);
 		}
 
@@ -136,7 +137,7 @@ namespace UnityEngine
 		internal static IEnumerable<GameObject> FindAll(string path)
 		{
 			string[] parts = path.TrimStart('/').Split('/');
-			return Engine.objects.ToArray().Where(go => go.activeInHierarchy && go.Matches(parts, parts.Length - 1, path.StartsWith("/")));
+			return Engine.objects.ToArray().Where(go => go.activeInHierarchy && (path == string.Empty || go.Matches(parts, parts.Length - 1, path.StartsWith("/"))));
 		}
 
 		private bool Matches(string[] parts, int i, bool rooted)
