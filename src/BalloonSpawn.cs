@@ -99,6 +99,7 @@ public class BalloonSpawn : DalrilinBehaviour {
 		balloon.transform.localScale = new Vector3(random,random,1);
 		
 		balloon.AddComponent<MoveBehaviour>();
+		SpawnBonusBalloon(balloon);
 		
 		// Only one freeze balloon may be on screen at a time, and at most three per round.
 		if(!FreezeBehaviour.FreezeBalloonSpawned && freezeBalloons > 0){

@@ -53,7 +53,7 @@ public class DangerZoneLevelEnd : MonoBehaviour {
 				
 			}
 			
-			CountingTextBehaviour.Attach(Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount"),0,string.Empty,0,DangerZoneScoreSystem.score,1.5f);
+			CountingTextBehaviour.Attach(Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount"),0,string.Empty,0,DangerZoneScoreSystem.score + 1,1.5f);
 			
 			isPoped = true;
 			// Counts finished games across sessions.
@@ -68,7 +68,7 @@ public class DangerZoneLevelEnd : MonoBehaviour {
 				// Marking the score unsynced before the submit request lets a failed submit be
 				// retried.
 				DalrilinPrefs.B["DangerZoneSync"] = false;
-				Main.RequestSubmit();
+				Dalrilin.instance.StartCoroutine(Main.RequestSubmit());
 			}
 			
 			DalrilinBehaviour.PauseAll();

@@ -55,7 +55,7 @@ public class EndlessLevelEnd : MonoBehaviour {
 			
 			
 			// Reads the shared score system, not the bomb mode's score.
-			CountingTextBehaviour.Attach(Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount"),0,string.Empty,0,ScoreSystem.score,1.5f);
+			CountingTextBehaviour.Attach(Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount"),0,string.Empty,0,ScoreSystem.score + 1,1.5f);
 			
 			isPoped = true;
 			
@@ -66,7 +66,7 @@ public class EndlessLevelEnd : MonoBehaviour {
 			if (ScoreSystem.score > DalrilinPrefs.I["EndlessGameScore",0]) {
 				DalrilinPrefs.B["EndlessSync"] = false;
 				DalrilinPrefs.I["EndlessGameScore"]= ScoreSystem.score;
-				Main.RequestSubmit();
+				Dalrilin.instance.StartCoroutine(Main.RequestSubmit());
 			}
 			
 			

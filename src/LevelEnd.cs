@@ -108,7 +108,7 @@ public class LevelEnd : MonoBehaviour {
 			if(ScoreSystem.score > DalrilinPrefs.I["TimeAttackScore", 0]){	
 				DalrilinPrefs.B["TimeAttackSync", false] = false;
 				DalrilinPrefs.I["TimeAttackScore", 0] = ScoreSystem.score;
-				Main.RequestSubmit();
+				Dalrilin.instance.StartCoroutine(Main.RequestSubmit());
 			} 
 			
 			DalrilinBehaviour.PauseAll();
