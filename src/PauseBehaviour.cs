@@ -9,6 +9,8 @@ public class PauseBehaviour : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		isPaused = false;
+		// The end flags are static, so an earlier round of another mode would still refuse the pause.
+		LevelEnd.isPoped = EndlessLevelEnd.isPoped = DangerZoneLevelEnd.isLevelEnd = false;
 	}
 	
 	// Update is called once per frame
