@@ -15,6 +15,7 @@ public sealed class Session : IDisposable
 {
 	private static readonly TextWriter _console = Console.Out;
 	private readonly StringWriter _output = new StringWriter();
+	private readonly TextWriter _writer;
 
 	public GameServer Server;
 	public string Url;
@@ -36,14 +37,15 @@ public sealed class Session : IDisposable
 			Server = last.Server;
 			Url = last.Url;
 		}
-		Console.SetOut(_output);
+		_writer = TextWriter.Synchronized(_output);
+		Console.SetOut(_writer);
 		Host.FrameMilliseconds = 3;
 		Host.Start(Url);
 		Until(() => Application.loadedLevelName == "Menu");
 		Host.Step(1);
 	}
 
-	public string Output { get { return _output.ToString(); } }
+	public string Output { get { lock (_writer) return _output.ToString(); } }
 
 	public void Run(params string[] commands)
 	{
@@ -67,6 +69,21 @@ public sealed class Session : IDisposable
 	{
 		Application.LoadLevel(level);
 		Host.Step(2);
+	}
+
+	/// <summary>Taps the first balloon in view that fits, brought to the front, until the condition holds.</summary>
+	public void TapUntil(Func<GameObject, bool> fits, Func<bool> condition)
+	{
+		Until(() =>
+		{
+			GameObject balloon = Balloon(fits);
+			if (balloon != null)
+			{
+				balloon.SetZ(-25);
+				TapAt(balloon);
+			}
+			return condition();
+		}, 30);
 	}
 
 	/// <summary>A tap on one object: a frame pressed, then a frame released.</summary>

@@ -40,9 +40,9 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = await _http.PostAsync(url, new FormUrlEncodedContent(form.fields)))
+				using (HttpResponseMessage response = await _http.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false))
 				{
-					_text = await response.Content.ReadAsStringAsync();
+					_text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 					if (!response.IsSuccessStatusCode)
 						_error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}

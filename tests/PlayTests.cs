@@ -1,0 +1,208 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+	private static int Count(string output, string line)
+	{
+		return output.Split('\n').Count(l => l.Trim() == line);
+	}
+
+	private static GameObject Balloon(string color)
+	{
+		GameObject balloon = Game.Prototypes.BalloonStuff.MainBalloon.Clone();
+		balloon.transform.position = new Vector3(0, 0, -2);
+		balloon.AddComponent<MoveBehaviour>().color = color;
+		BalloonSpawn.allBalloons.Add(balloon);
+		return balloon;
+	}
+
+	[Fact]
+	public void TimeAttackScoresTapsAndEndsWithTheBestSavedAndSubmitted()
+	{
+		using Session s = new Session();
+		s.Load("Game");
+		Assert.Contains("[ad] AdMobBanner shown", s.Output);
+		s.Until(() => Session.Balloon() != null);
+		s.Run("tap TopBalloon");
+		Assert.True(ScoreSystem.score > 0);
+		Assert.Equal(ScoreSystem.score.ToString(), Session.Text("InfoBar/ScoreText"));
+		Assert.Contains("[sound] BalloonPop", s.Output);
+		Assert.NotNull(GameObject.Find("PopText(Clone)"));
+
+		s.Until(() => LevelEnd.isPoped, 90);
+		Assert.Equal("0:00", Session.Text("InfoBar/Time/TimeText"));
+		Assert.Equal("PopInAnimation", Session.Clip("PopUps/WinPop"));
+		Assert.Contains("[ad] AdMobBanner hidden", s.Output);
+		Assert.Contains("[ad] AdMobIABMRect shown", s.Output);
+		int score = ScoreSystem.score;
+		Assert.Equal(score, DalrilinPrefs.I["TimeAttackScore"]);
+		s.Until(() => Session.Text("WinPop/ScoreCount") == score.ToString() && DalrilinPrefs.B["TimeAttackSync"]);
+		s.Run("tap Replay");
+		s.Until(() => ScoreSystem.score == 0 && !LevelEnd.isPoped);
+	}
+
+	[Fact]
+	public void SameColourPopsChainTheirScore()
+	{
+		using Session s = new Session();
+		s.Load("Game");
+		ScoreSystem.score = 0;
+		foreach (string color in new[] { "red", "red", "red", "blue" })
+			Balloon(color).GetComponent<MoveBehaviour>().CheckPop();
+		Assert.Equal(10 + 20 + 30 + 10, ScoreSystem.score);
+		Assert.Equal("70", Session.Text("InfoBar/ScoreText"));
+	}
+
+	[Fact]
+	public void EndlessTakesAHeartForEachEscapedBalloonAndEndsOnTheFourth()
+	{
+		using Session s = new Session();
+		s.Load("Endless");
+		s.Until(() => Session.Balloon() != null);
+		s.Run("tap TopBalloon");
+		s.Until(() => EndlessLevelEnd.lifes == 3, 30);
+		Assert.Null(GameObject.Find("Lifes/Heart3"));
+		Assert.NotNull(GameObject.Find("Lifes/Heart2"));
+		Assert.False(EndlessLevelEnd.isPoped);
+
+		s.Until(() => EndlessLevelEnd.isPoped, 60);
+		Assert.Equal(0, EndlessLevelEnd.lifes);
+		Assert.Null(GameObject.Find("Lifes/Heart1"));
+		int score = ScoreSystem.score;
+		Assert.True(score > 0);
+		Assert.Equal(score, DalrilinPrefs.I["EndlessGameScore"]);
+		s.Until(() => Session.Text("WinPop/ScoreCount") == score.ToString() && DalrilinPrefs.B["EndlessSync"]);
+	}
+
+	[Fact]
+	public void DangerZoneEightBallsTakeLivesDefusedBombsScoreAndTheFourthLossEnds()
+	{
+		using Session s = new Session();
+		s.Load("DangerZone");
+		int lifes = DangerZoneLevelEnd.lifes;
+		s.TapUntil(b => b.GetComponent<DangerZoneMoveBehaviour>().color == "8ball", () => DangerZoneLevelEnd.lifes < lifes);
+		Assert.Equal(lifes - 1, DangerZoneLevelEnd.lifes);
+		Assert.Null(GameObject.Find("Lifes/Heart" + lifes));
+		Assert.Contains("[sound] Bomb", s.Output);
+
+		int score = DangerZoneScoreSystem.score;
+		s.TapUntil(b => b.GetComponent<BombBehaviour>() != null, () => DangerZoneScoreSystem.score > score);
+		Assert.Contains("[sound] BombDefuse", s.Output);
+
+		s.Until(() => DangerZoneLevelEnd.isLevelEnd, 120);
+		Assert.Equal(-1, DangerZoneLevelEnd.lifes);
+		Assert.Equal(DangerZoneScoreSystem.score, DalrilinPrefs.I["DangerZoneScore"]);
+		s.Until(() => Session.Text("WinPop/ScoreCount") == DangerZoneScoreSystem.score.ToString() && DalrilinPrefs.B["DangerZoneSync"]);
+	}
+
+	[Fact]
+	public void PauseStopsPlayUntilResumedAndIsRefusedOnceTheRoundEnded()
+	{
+		using Session s = new Session();
+		s.Load("Endless");
+		s.Until(() => EndlessLevelEnd.isPoped, 90);
+		s.Run("tap PauseButton");
+		Assert.False(PauseBehaviour.isPaused);
+
+		s.Load("Game");
+		s.Until(() => Session.Balloon() != null);
+		s.Run("tap PauseButton");
+		Assert.True(PauseBehaviour.isPaused);
+		Assert.Equal("PopInAnimation", Session.Clip("PopUps/PausePop"));
+		Assert.NotNull(GameObject.Find("PauseOverlay"));
+		GameObject balloon = Session.Balloon();
+		Vector3 position = balloon.transform.position;
+		int balloons = BalloonSpawn.allBalloons.Count;
+		s.Run("wait 1");
+		Assert.Equal(position, balloon.transform.position);
+		Assert.Equal(balloons, BalloonSpawn.allBalloons.Count);
+
+		s.Run("tap Resume", "wait 0.2");
+		Assert.False(PauseBehaviour.isPaused);
+		Assert.NotEqual(position, balloon.transform.position);
+		s.Run("suspend");
+		Assert.True(PauseBehaviour.isPaused);
+		s.Run("key Escape", "wait 1");
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void InterstitialsShowOnEveryThirdPlayOutsideTheTimeLimitOverTheNetworksInOrder()
+	{
+		using Session first = new Session();
+		using Session s = new Session(first);
+		DalrilinPrefs.I["TimePlayed"] = 3;
+		Game.ShowAd();
+		Assert.Contains("[ad] AdMobIABMRect shown", s.Output);
+		Assert.Equal(1, Count(s.Output, "[ad] Chartboost interstitial"));
+		DalrilinPrefs.I["TimePlayed"] = 6;
+		Game.ShowAd();
+		Assert.Equal(1, Count(s.Output, "[ad] Chartboost interstitial"));
+
+		DalrilinPrefs.I["DalrilinAd:LastTime"] -= 121;
+		DalrilinPrefs.I["TimePlayed"] = 7;
+		Game.ShowAd();
+		DalrilinAd.instance.ChartboostChance = 0;
+		DalrilinAd.instance.AdMobChance = 100;
+		DalrilinPrefs.I["TimePlayed"] = 9;
+		Game.ShowAd();
+		Assert.Equal(1, Count(s.Output, "[ad] Chartboost interstitial"));
+		Assert.Equal(1, Count(s.Output, "[ad] AdMob interstitial"));
+
+		Assert.False(DalrilinAd.ShowNaglosity());
+		GameObject naglosity = GameObject.Find("AdMobNaglosity");
+		naglosity.GetComponent<AdMobBanner>().Request();
+		Assert.True(DalrilinAd.ShowNaglosity());
+		s.Run("wait 0.5");
+		Assert.Equal(new Vector3(0, 0, -8), naglosity.transform.position);
+	}
+
+	[Fact]
+	public void FreezeSlowsTheVisibleBalloonsAndStopsTheClockForTenSeconds()
+	{
+		using Session s = new Session();
+		s.Load("Game");
+		s.Until(() => Session.Balloon(b => b.transform.position.y > -100 && b.transform.position.y < 200) != null, 20);
+		GameObject balloon = Session.Balloon(b => b.transform.position.y > -100);
+		MoveBehaviour move = balloon.GetComponent<MoveBehaviour>();
+		LevelEnd level = GameObject.Find("Game").GetComponent<LevelEnd>();
+		GameObject freeze = Balloon("blue");
+		freeze.AddComponent<FreezeBalloonBehaviour>();
+		s.Run("wait 0.1");
+		freeze.GetComponent<MoveBehaviour>().CheckPop();
+		s.Run("wait 0.1");
+		Assert.True(FreezeBehaviour.isFreezed);
+		float time = level.time, y = balloon.transform.position.y;
+		s.Run("wait 1");
+		Assert.Equal(time, level.time);
+		Assert.Equal(move.StartSpeed * 0.3f, balloon.transform.position.y - y, 0);
+		Assert.True(Game.Prototypes.BalloonStuff.Hills.GetComponent<exSprite>().color.a > 0.9f);
+
+		s.Until(() => !FreezeBehaviour.isFreezed, 10);
+		Assert.True(level.time < time);
+		s.Until(() => Game.Prototypes.BalloonStuff.Hills.GetComponent<exSprite>().color.a < 0.05f, 3);
+	}
+
+	[Fact]
+	public void TheBossComesAtTenSecondsLeftTakesTwentyOneTapsAndReleasesTenBalloons()
+	{
+		using Session s = new Session();
+		s.Load("Game");
+		GameObject.Find("Game").GetComponent<LevelEnd>().time = 10.1f;
+		s.Until(() => UnityEngine.Object.FindObjectsOfType(typeof(BossBehaviour)).Length == 1, 1);
+		GameObject boss = ((BossBehaviour)UnityEngine.Object.FindObjectsOfType(typeof(BossBehaviour))[0]).gameObject;
+		s.Run("wait 0.1");
+		MoveBehaviour move = boss.GetComponent<MoveBehaviour>();
+		int score = ScoreSystem.score, balloons = BalloonSpawn.allBalloons.Count;
+		for (int i = 0; i < 20; i++)
+			move.CheckPop();
+		Assert.False(move.isPoped);
+		move.CheckPop();
+		Assert.True(move.isPoped);
+		Assert.Equal(score + 200, ScoreSystem.score);
+		Assert.Equal(balloons + 10, BalloonSpawn.allBalloons.Count);
+	}
+}
