@@ -122,7 +122,7 @@ public class DalrilinAd : MonoBehaviour
 
 		// Times are Unix seconds. With a last time of 1000 and a limit of 120, nothing shows until
 		// 1120.
-		if (DalrilinPrefs.I["DalrilinAd:LastTime", 0] + instance.InterstitialTimeLimit > timeSinceLastTime)
+		if (DalrilinPrefs.I["DalrilinAd:LastTime", 0] + (int)instance.InterstitialTimeLimit > timeSinceLastTime)
 			return;
 
 		if (CBBinding.hasCachedInterstitial(null) && Random.Range(0.0f, 100.0f) <= instance.ChartboostChance)
