@@ -4,6 +4,7 @@
 // suspend, resume. End of input quits.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -107,21 +108,37 @@ public static class Host
 		}
 	}
 
-	/// <summary>A tap on the first active match inside the view: a frame pressed, then a frame released, as on a phone.</summary>
+	/// <summary>A tap on the first active match inside the view where nothing else is tappable: a frame pressed, then a frame released, as on a phone.</summary>
 	public static void Tap(string path)
 	{
-		Camera camera = Camera.main;
-		Vector3 point = Engine.FindAll(path).Select(go => camera.WorldToScreenPoint(go.transform.position))
-			.FirstOrDefault(p => p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height, new Vector3(-1, -1, 0));
-		if (point.x < 0)
-		{
+		GameObject target = Target(Engine.FindAll(path));
+		if (target == null)
 			Console.WriteLine("no " + path + " in view");
-			return;
-		}
+		else
+			Tap(target);
+	}
+
+	public static void Tap(GameObject target)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
 		Engine.Pointer(point, true);
 		Step(1);
 		Engine.Pointer(point, false);
 		Step(1);
+	}
+
+	/// <summary>The first object inside the view whose place holds no other collider, so that neither the press nor the release lands on another.</summary>
+	public static GameObject Target(IEnumerable<GameObject> candidates)
+	{
+		BoxCollider[] colliders = Engine.FindAll(string.Empty).Select(go => go.GetComponent<BoxCollider>()).Where(c => c != null).ToArray();
+		foreach (GameObject go in candidates)
+		{
+			Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
+			if (point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height
+				&& colliders.All(c => c.gameObject == go || !c.Holds(go.transform.position)))
+				return go;
+		}
+		return null;
 	}
 
 	/// <summary>Prints the path and text of every active text under the path that is not empty, and each pop-up's last animation.</summary>

@@ -60,7 +60,11 @@ public static class Scenes
 		Go("Menu", null, 0, 0, 0, typeof(Menu), typeof(ButtonSelection));
 	}
 
-	/// <summary>A play scene: the balloon prototype out of view, the bars, the pop-ups, then Game and the mode's scripts in order.</summary>
+	/// <summary>
+	/// A play scene: the balloon prototype out of view, the bars, the pop-ups with their buttons in a
+	/// row at the bottom (animations are not played, so pop-ups stay in place), then Game and the
+	/// mode's scripts in order.
+	/// </summary>
 	private static void BuildPlay(params Type[] scripts)
 	{
 		BuildCamera();
@@ -85,16 +89,16 @@ public static class Scenes
 		Go("PopText", null, 0, -5000, 0, typeof(exSpriteFont), typeof(FloatingText));
 		Go("PauseOverlay", null, 0, 0, -35, typeof(exSprite));
 		GameObject popUps = Go("PopUps", null, 0, 0, -40);
-		GameObject win = PopUp("WinPop", popUps, -250, -100);
-		Text("ScoreCount", win, 0, 80, "0");
+		GameObject win = PopUp("WinPop", popUps, -310, -290);
+		Text("ScoreCount", win, 0, 60, "0");
 		Button("Replay", win, -130, 0);
 		Button("WinMainMenuButton", win, 0, 0);
 		Button("WinScoreButton", win, 130, 0);
-		GameObject pause = PopUp("PausePop", popUps, 250, -100);
+		GameObject pause = PopUp("PausePop", popUps, 310, -290);
 		Button("Resume", pause, -130, 0);
 		Button("Replay", pause, 0, 0);
 		Button("PauseMainMenuButton", pause, 130, 0);
-		BuildScorePop(0, -220);
+		BuildScorePop(0, -290);
 		Go("Game", null, 0, 0, 0, typeof(Game)).AddComponents(scripts);
 	}
 

@@ -40,29 +40,32 @@ public class GameServer
 		return server;
 	}
 
-	public void Stop() { _listener.Close(); }
+	public void Stop()
+	{
+		if (_listener.IsListening)
+			_listener.Close();
+	}
 
 	private void Serve()
 	{
 		while (_listener.IsListening)
 		{
-			HttpListenerContext context;
 			try
 			{
-				context = _listener.GetContext();
+				HttpListenerContext context = _listener.GetContext();
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				XElement answer;
+				lock (_players)
+					answer = Answer(context.Request.Url.AbsolutePath, HttpUtility.ParseQueryString(body)["request"]);
+				byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(SaveOptions.DisableFormatting));
+				context.Response.ContentType = "text/xml";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
 			}
-			catch (Exception)
+			catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is IOException || e is InvalidOperationException)
 			{
-				return;
+				// Stopped, or the client went away: the next request is served as usual.
 			}
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			XElement answer;
-			lock (_players)
-				answer = Answer(context.Request.Url.AbsolutePath, HttpUtility.ParseQueryString(body)["request"]);
-			byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(SaveOptions.DisableFormatting));
-			context.Response.ContentType = "text/xml";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
 		}
 	}
 
