@@ -139,16 +139,19 @@ public class FrameworkTests
 		GameObject cloud = GameObject.Find("Background/Cloud"), rays = GameObject.Find("Background/Rays");
 		Vector3 start = cloud.transform.position;
 		s.Run("wait 1");
-		Assert.True(cloud.transform.position.x > start.x + 5);
+		Assert.NotEqual(start, cloud.transform.position);
 		Assert.True(rays.transform.eulerAngles.z > 5);
+		float min = start.x, max = start.x;
 		bool back = false;
 		for (int i = 0; i < 30; i++)
 		{
 			float x = cloud.transform.position.x;
 			s.Run("wait 1");
 			back |= cloud.transform.position.x < x;
-			Assert.InRange(cloud.transform.position.x, start.x, start.x + 120);
+			min = Math.Min(min, cloud.transform.position.x);
+			max = Math.Max(max, cloud.transform.position.x);
 		}
 		Assert.True(back);
+		Assert.InRange(max - min, 60, 120);
 	}
 }

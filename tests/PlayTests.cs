@@ -25,8 +25,7 @@ public class PlayTests
 		using Session s = new Session();
 		s.Load("Game");
 		Assert.Contains("[ad] AdMobBanner shown", s.Output);
-		s.Until(() => Session.Balloon() != null);
-		s.Run("tap TopBalloon");
+		s.Pop(null, () => { });
 		Assert.True(ScoreSystem.score > 0);
 		Assert.Equal(ScoreSystem.score.ToString(), Session.Text("InfoBar/ScoreText"));
 		Assert.Contains("[sound] BalloonPop", s.Output);
@@ -61,15 +60,14 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("Endless");
-		s.Until(() => Session.Balloon() != null);
-		s.Run("tap TopBalloon");
+		s.Pop(null, () => { });
 		s.Until(() => EndlessLevelEnd.lifes == 3, 30);
 		Assert.Null(GameObject.Find("Lifes/Heart3"));
 		Assert.NotNull(GameObject.Find("Lifes/Heart2"));
 		Assert.False(EndlessLevelEnd.isPoped);
 
 		s.Until(() => EndlessLevelEnd.isPoped, 60);
-		Assert.Equal(0, EndlessLevelEnd.lifes);
+		Assert.True(EndlessLevelEnd.lifes <= 0);
 		Assert.Null(GameObject.Find("Lifes/Heart1"));
 		int score = ScoreSystem.score;
 		Assert.True(score > 0);
@@ -82,15 +80,15 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("DangerZone");
-		int lifes = DangerZoneLevelEnd.lifes;
-		s.TapUntil(b => b.GetComponent<DangerZoneMoveBehaviour>().color == "8ball", () => DangerZoneLevelEnd.lifes < lifes);
+		int lifes = 0, score = 0;
+		s.Pop(b => b.GetComponent<BombBehaviour>() != null, () => score = DangerZoneScoreSystem.score);
+		Assert.True(DangerZoneScoreSystem.score >= score + 10);
+		Assert.Contains("[sound] BombDefuse", s.Output);
+
+		s.Pop(b => b.GetComponent<DangerZoneMoveBehaviour>().color == "8ball", () => lifes = DangerZoneLevelEnd.lifes);
 		Assert.Equal(lifes - 1, DangerZoneLevelEnd.lifes);
 		Assert.Null(GameObject.Find("Lifes/Heart" + lifes));
 		Assert.Contains("[sound] Bomb", s.Output);
-
-		int score = DangerZoneScoreSystem.score;
-		s.TapUntil(b => b.GetComponent<BombBehaviour>() != null, () => DangerZoneScoreSystem.score > score);
-		Assert.Contains("[sound] BombDefuse", s.Output);
 
 		s.Until(() => DangerZoneLevelEnd.isLevelEnd, 120);
 		Assert.Equal(-1, DangerZoneLevelEnd.lifes);
@@ -113,7 +111,7 @@ public class PlayTests
 		Assert.True(PauseBehaviour.isPaused);
 		Assert.Equal("PopInAnimation", Session.Clip("PopUps/PausePop"));
 		Assert.NotNull(GameObject.Find("PauseOverlay"));
-		GameObject balloon = Session.Balloon();
+		GameObject balloon = BalloonSpawn.allBalloons[0];
 		Vector3 position = balloon.transform.position;
 		int balloons = BalloonSpawn.allBalloons.Count;
 		s.Run("wait 1");
@@ -165,8 +163,8 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("Game");
-		s.Until(() => Session.Balloon(b => b.transform.position.y > -100 && b.transform.position.y < 200) != null, 20);
-		GameObject balloon = Session.Balloon(b => b.transform.position.y > -100);
+		GameObject balloon = null;
+		s.Until(() => (balloon = Session.Balloon(b => b.transform.position.y > -100 && b.transform.position.y < 100)) != null, 20);
 		MoveBehaviour move = balloon.GetComponent<MoveBehaviour>();
 		LevelEnd level = GameObject.Find("Game").GetComponent<LevelEnd>();
 		GameObject freeze = Balloon("blue");

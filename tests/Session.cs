@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
@@ -17,6 +19,8 @@ public sealed class Session : IDisposable
 	private readonly StringWriter _output = new StringWriter();
 	private readonly TextWriter _writer;
 
+	private readonly bool _owner;
+
 	public GameServer Server;
 	public string Url;
 
@@ -31,6 +35,7 @@ public sealed class Session : IDisposable
 			Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
 			probe.Stop();
 			Server = GameServer.Start(Url);
+			_owner = true;
 		}
 		else
 		{
@@ -41,8 +46,7 @@ public sealed class Session : IDisposable
 		Console.SetOut(_writer);
 		Host.FrameMilliseconds = 3;
 		Host.Start(Url);
-		Until(() => Application.loadedLevelName == "Menu");
-		Host.Step(1);
+		Until(() => Application.loadedLevelName == "Menu" && DalrilinPrefs.S["DalrilinID"] != null);
 	}
 
 	public string Output { get { lock (_writer) return _output.ToString(); } }
@@ -53,10 +57,11 @@ public sealed class Session : IDisposable
 			Host.Execute(command);
 	}
 
-	/// <summary>Runs frames until the condition holds; fails after the given seconds of game time.</summary>
+	/// <summary>Runs frames until the condition holds; fails after the given seconds of game time, and at least 5 s of real time.</summary>
 	public void Until(Func<bool> condition, float seconds = 10)
 	{
-		for (int i = 0; i < seconds * 30; i++)
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int i = 0; i < seconds * 30 || clock.ElapsedMilliseconds < 5000; i++)
 		{
 			if (condition())
 				return;
@@ -71,42 +76,25 @@ public sealed class Session : IDisposable
 		Host.Step(2);
 	}
 
-	/// <summary>Taps the first balloon in view that fits, brought to the front, until the condition holds.</summary>
-	public void TapUntil(Func<GameObject, bool> fits, Func<bool> condition)
+	/// <summary>Taps the first balloon that fits where nothing else is tappable, until one pops; before runs ahead of each tap.</summary>
+	public void Pop(Func<GameObject, bool> fits, Action before)
 	{
 		Until(() =>
 		{
 			GameObject balloon = Balloon(fits);
-			if (balloon != null)
-			{
-				balloon.SetZ(-25);
-				TapAt(balloon);
-			}
-			return condition();
+			if (balloon == null)
+				return false;
+			before();
+			Host.Tap(balloon.transform.GetChild(0).gameObject);
+			return balloon == null;
 		}, 30);
 	}
 
-	/// <summary>A tap on one object: a frame pressed, then a frame released.</summary>
-	public static void TapAt(GameObject go)
-	{
-		Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
-		Engine.Pointer(point, true);
-		Host.Step(1);
-		Engine.Pointer(point, false);
-		Host.Step(1);
-	}
-
-	/// <summary>The first balloon (the parent of a TopBalloon in view) that fits, or null.</summary>
+	/// <summary>The first balloon in view that fits, where nothing else is tappable, or null.</summary>
 	public static GameObject Balloon(Func<GameObject, bool> fits = null)
 	{
-		foreach (GameObject top in Engine.FindAll("TopBalloon"))
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(top.transform.position);
-			GameObject balloon = top.transform.parent.gameObject;
-			if (p.x > 0 && p.x < Screen.width && p.y > 0 && p.y < Screen.height && (fits == null || fits(balloon)))
-				return balloon;
-		}
-		return null;
+		GameObject top = Host.Target(Engine.FindAll("Balloon(Clone)/TopBalloon").Where(t => fits == null || fits(t.transform.parent.gameObject)));
+		return top == null ? null : top.transform.parent.gameObject;
 	}
 
 	public static string Text(string path)
@@ -122,5 +110,7 @@ public sealed class Session : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(_console);
+		if (_owner)
+			Server.Stop();
 	}
 }

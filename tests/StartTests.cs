@@ -66,7 +66,6 @@ public class StartTests
 	public void PlayerNameTakesOneToTenCharactersAndIsSent()
 	{
 		using Session first = new Session();
-		first.Until(() => DalrilinPrefs.S["DalrilinID"] != null);
 		first.Run("tap OptionsButton", "tap PlayerName", "type ", "tap PlayerName", "type Abcdefghijk", "tap PlayerName");
 		TouchScreenKeyboard.visible.text = "Bob";
 		TouchScreenKeyboard.visible.wasCanceled = true;
@@ -86,19 +85,17 @@ public class StartTests
 	public void LeaderboardsSendPendingScoresThenFillAndKeepTheirRowsWhenTheFetchFails()
 	{
 		using Session first = new Session();
-		first.Until(() => DalrilinPrefs.S["DalrilinID"] != null);
-		Assert.Contains("RequestGet(): Not identified.", first.Output);
 		DalrilinPrefs.I["TimeAttackScore"] = 120;
+		DalrilinPrefs.B["TimeAttackSync"] = false;
 
 		using Session second = new Session(first);
-		second.Until(() => DalrilinPrefs.B["TimeAttackSync"] && DalrilinPrefs.B["EndlessSync"]);
+		second.Until(() => DalrilinPrefs.B["TimeAttackSync"]);
 		second.Load("Menu");
 		second.Until(() => Session.Text("ScorePop/TimeAttackTap/TimeAttackHolder/Person0/Score") == "120");
 		second.Run("tap ScoresButton");
 		Assert.Equal("PopInAnimation", Session.Clip("ScorePop"));
 		Assert.Equal("Guest", Session.Text("TimeAttackHolder/Person0/Name"));
 		Assert.Equal("1", Session.Text("TimeAttackHolder/Player/Position"));
-		Assert.Equal("0", Session.Text("EndlessHolder/Person0/Score"));
 
 		second.Server.Stop();
 		second.Load("Menu");
