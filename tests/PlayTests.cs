@@ -25,6 +25,7 @@ public class PlayTests
 		using Session s = new Session();
 		s.Load("Game");
 		Assert.Contains("[ad] AdMobBanner shown", s.Output);
+		s.Until(() => UnityEngine.Object.FindObjectsOfType(typeof(BonusBalloonBehaviour)).Length > 0, 30);
 		s.Pop(null, () => { });
 		Assert.True(ScoreSystem.score > 0);
 		Assert.Equal(ScoreSystem.score.ToString(), Session.Text("InfoBar/ScoreText"));
