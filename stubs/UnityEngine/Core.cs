@@ -143,7 +143,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 
 		/// <summary>The first enabled camera of an active object.</summary>
