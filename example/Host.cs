@@ -108,7 +108,7 @@ public static class Host
 		}
 	}
 
-	/// <summary>A tap on the first active match inside the view where nothing else is tappable: a frame pressed, then a frame released, as on a phone.</summary>
+	/// <summary>A tap on the first active match inside the view that is in front at its place: a frame pressed, then a frame released, as on a phone.</summary>
 	public static void Tap(string path)
 	{
 		GameObject target = Target(Engine.FindAll(path));
@@ -127,15 +127,17 @@ public static class Host
 		Step(1);
 	}
 
-	/// <summary>The first object inside the view whose place holds no other collider, so that neither the press nor the release lands on another.</summary>
+	/// <summary>
+	/// The first object inside the view that is in front at its place. Buttons lie in front of the
+	/// balloons, so a balloon over a button is passed over: its pop would leave the release to the button.
+	/// </summary>
 	public static GameObject Target(IEnumerable<GameObject> candidates)
 	{
-		BoxCollider[] colliders = Engine.FindAll(string.Empty).Select(go => go.GetComponent<BoxCollider>()).Where(c => c != null).ToArray();
 		foreach (GameObject go in candidates)
 		{
 			Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
 			if (point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height
-				&& colliders.All(c => c.gameObject == go || !c.Holds(go.transform.position)))
+				&& Physics.Raycast(Camera.main.ScreenPointToRay(point), out RaycastHit hit) && hit.transform.gameObject == go)
 				return go;
 		}
 		return null;

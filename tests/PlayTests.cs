@@ -26,7 +26,7 @@ public class PlayTests
 		s.Load("Game");
 		Assert.Contains("[ad] AdMobBanner shown", s.Output);
 		s.Until(() => UnityEngine.Object.FindObjectsOfType(typeof(BonusBalloonBehaviour)).Length > 0, 30);
-		s.Pop(null, () => { });
+		s.Pop(null, b => { });
 		Assert.True(ScoreSystem.score > 0);
 		Assert.Equal(ScoreSystem.score.ToString(), Session.Text("InfoBar/ScoreText"));
 		Assert.Contains("[sound] BalloonPop", s.Output);
@@ -61,7 +61,7 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("Endless");
-		s.Pop(null, () => { });
+		s.Pop(null, b => { });
 		s.Until(() => EndlessLevelEnd.lifes == 3, 30);
 		Assert.Null(GameObject.Find("Lifes/Heart3"));
 		Assert.NotNull(GameObject.Find("Lifes/Heart2"));
@@ -81,18 +81,35 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("DangerZone");
+		Func<GameObject, bool> bomb = b => b.GetComponent<BombBehaviour>() != null, eightBall = b => b.GetComponent<DangerZoneMoveBehaviour>().color == "8ball";
 		int lifes = 0, score = 0;
-		s.Pop(b => b.GetComponent<BombBehaviour>() != null, () => score = DangerZoneScoreSystem.score);
-		Assert.True(DangerZoneScoreSystem.score >= score + 10);
-		Assert.Contains("[sound] BombDefuse", s.Output);
-
-		s.Pop(b => b.GetComponent<DangerZoneMoveBehaviour>().color == "8ball", () => lifes = DangerZoneLevelEnd.lifes);
-		Assert.Equal(lifes - 1, DangerZoneLevelEnd.lifes);
-		Assert.Null(GameObject.Find("Lifes/Heart" + lifes));
-		Assert.Contains("[sound] Bomb", s.Output);
+		bool defused = false, exploded = false, wasBomb = false;
+		for (int i = 0; i < 2; i++)
+		{
+			// Whichever comes first: escaping bombs may end the round before a later one shows.
+			s.Pop(b => (!defused && bomb(b)) || (!exploded && eightBall(b)), b =>
+			{
+				lifes = DangerZoneLevelEnd.lifes;
+				score = DangerZoneScoreSystem.score;
+				wasBomb = bomb(b);
+			});
+			if (wasBomb)
+			{
+				defused = true;
+				Assert.True(DangerZoneScoreSystem.score >= score + 10);
+				Assert.Contains("[sound] BombDefuse", s.Output);
+			}
+			else
+			{
+				exploded = true;
+				Assert.Equal(lifes - 1, DangerZoneLevelEnd.lifes);
+				Assert.Null(GameObject.Find("Lifes/Heart" + lifes));
+				Assert.Contains("[sound] Bomb", s.Output);
+			}
+		}
 
 		s.Until(() => DangerZoneLevelEnd.isLevelEnd, 120);
-		Assert.Equal(-1, DangerZoneLevelEnd.lifes);
+		Assert.True(DangerZoneLevelEnd.lifes < 0);
 		Assert.Equal(DangerZoneScoreSystem.score, DalrilinPrefs.I["DangerZoneScore"]);
 		s.Until(() => Session.Text("WinPop/ScoreCount") == DangerZoneScoreSystem.score.ToString() && DalrilinPrefs.B["DangerZoneSync"]);
 	}

@@ -76,21 +76,21 @@ public sealed class Session : IDisposable
 		Host.Step(2);
 	}
 
-	/// <summary>Taps the first balloon that fits where nothing else is tappable, until one pops; before runs ahead of each tap.</summary>
-	public void Pop(Func<GameObject, bool> fits, Action before)
+	/// <summary>Taps the first balloon that fits and is in front at its place, until one pops; before runs ahead of each tap, given the balloon.</summary>
+	public void Pop(Func<GameObject, bool> fits, Action<GameObject> before)
 	{
 		Until(() =>
 		{
 			GameObject balloon = Balloon(fits);
 			if (balloon == null)
 				return false;
-			before();
+			before(balloon);
 			Host.Tap(balloon.transform.GetChild(0).gameObject);
 			return balloon == null;
 		}, 30);
 	}
 
-	/// <summary>The first balloon in view that fits, where nothing else is tappable, or null.</summary>
+	/// <summary>The first balloon in view that fits and is in front at its place, or null.</summary>
 	public static GameObject Balloon(Func<GameObject, bool> fits = null)
 	{
 		GameObject top = Host.Target(Engine.FindAll("Balloon(Clone)/TopBalloon").Where(t => fits == null || fits(t.transform.parent.gameObject)));
