@@ -133,14 +133,9 @@ public static class Host
 	/// </summary>
 	public static GameObject Target(IEnumerable<GameObject> candidates)
 	{
-		foreach (GameObject go in candidates)
-		{
-			Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
-			if (point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height
-				&& Physics.Raycast(Camera.main.ScreenPointToRay(point), out RaycastHit hit) && hit.transform.gameObject == go)
-				return go;
-		}
-		return null;
+		Camera camera = Camera.main;
+		return candidates.FirstOrDefault(go => camera.InView(go.transform.position)
+			&& Physics.Raycast(camera.ScreenPointToRay(camera.WorldToScreenPoint(go.transform.position)), out RaycastHit hit) && hit.transform.gameObject == go);
 	}
 
 	/// <summary>Prints the path and text of every active text under the path that is not empty, and each pop-up's last animation.</summary>
