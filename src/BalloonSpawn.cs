@@ -62,6 +62,7 @@ public class BalloonSpawn : DalrilinBehaviour {
 				RandomBalloonSpawn();
 				timer = timerReduction;
 				timerReduction -= 0.001f;
+				if(timerReduction < 0.1f) timerReduction = 0.1f;
 			}else{
 				timer -= Time.deltaTime;
 			}

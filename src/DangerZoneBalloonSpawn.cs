@@ -57,8 +57,9 @@ public class DangerZoneBalloonSpawn : DalrilinBehaviour {
 			RandomBalloonSpawn();
 			timer = timerReduction;
 			// The interval shrinks by 0.001 s per wave, so after 100 waves it has gone from 0.7 to
-			// 0.6 seconds.
+			// 0.6 seconds; it stops at 0.1 seconds.
 			timerReduction -= 0.001f;
+			if(timerReduction < 0.1f) timerReduction = 0.1f;
 		}else{
 			timer -= Time.deltaTime;
 		}

@@ -93,13 +93,6 @@ public class DangerZoneMoveBehaviour : DalrilinBehaviour {
 	}
 	
 	public void CheckPop(){
-		// The pop is checked again against the mouse ray, so a touch only pops when the mouse-down
-		// state also hits this balloon.
-		if(Input.GetMouseButtonDown(0)){
-				var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-				RaycastHit hit;
-				if(Physics.Raycast(ray, out hit)){
-					if(hit.transform.gameObject == gameObject.FindChild("TopBalloon")){
 					isPoped = true;
 					SetParticles(gameObject.transform.position);
 					// Bombs cost a life and give no points; defusal bombs score and use their own
@@ -118,9 +111,6 @@ public class DangerZoneMoveBehaviour : DalrilinBehaviour {
 					if(color == "defusalBomb"){
 						DalrilinAudio.Play("BombDefuse");
 					}
-				}
-			}
-		}
 	}
 	
 	public void SetParticles(Vector3 pos){

@@ -27,13 +27,12 @@ public class PauseBehaviour : MonoBehaviour {
 			
 			if(Physics.Raycast(ray, out hit)) {
 
-				// Both Replay checks can match in one click; both load calls run and the later
-				// load decides the scene.
-				if(hit.transform.gameObject.name == "Replay" && EndlessLevelEnd.isEndless){
+				// Replay loads the endless scene in endless mode and the time-attack scene otherwise.
+				if(hit.transform.gameObject.name == "Replay" && Application.loadedLevelName == "Endless"){
 					ScoreSystem.score = 0;
 					Main.Load("Endless");
 				}
-				if(hit.transform.gameObject.name == "Replay"){
+				else if(hit.transform.gameObject.name == "Replay"){
 					ScoreSystem.score = 0;
 					Main.Load("Game");
 				}

@@ -61,6 +61,11 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("Endless");
+		BalloonSpawn spawn = GameObject.Find("Game").GetComponent<BalloonSpawn>();
+		spawn.timerReduction = 0.001f; // the wave interval after about 500 waves
+		s.Until(() => spawn.timerReduction != 0.001f, 1);
+		Assert.Equal(0.1f, spawn.timerReduction);
+		spawn.timerReduction = BalloonSpawn.config.SpawnTime;
 		s.Pop(null, b => { });
 		s.Until(() => EndlessLevelEnd.lifes == 3, 30);
 		Assert.Null(GameObject.Find("Lifes/Heart3"));
@@ -81,6 +86,25 @@ public class PlayTests
 	{
 		using Session s = new Session();
 		s.Load("DangerZone");
+		DangerZoneBalloonSpawn spawn = GameObject.Find("Game").GetComponent<DangerZoneBalloonSpawn>();
+		spawn.timerReduction = 0.001f;
+		s.Until(() => spawn.timerReduction != 0.001f, 1);
+		Assert.Equal(0.1f, spawn.timerReduction);
+		spawn.timerReduction = DangerZoneBalloonSpawn.config.SpawnTime;
+
+		// Two fingers on two balloons in one frame pop both.
+		GameObject[] pair = new[] { -200f, 200f }.Select(x =>
+		{
+			GameObject b = Game.Prototypes.BalloonStuff.MainBalloon.Clone();
+			b.transform.position = new Vector3(x, 0, -25);
+			b.AddComponent<DangerZoneMoveBehaviour>().color = "red";
+			return b;
+		}).ToArray();
+		Engine.Pointer(Camera.main.WorldToScreenPoint(pair[0].transform.position), true);
+		Input.touches = pair.Select(b => new Touch { position = Camera.main.WorldToScreenPoint(b.transform.position), phase = TouchPhase.Began }).ToArray();
+		Host.Step(2);
+		Assert.All(pair, b => Assert.True(b == null));
+
 		Func<GameObject, bool> bomb = b => b.GetComponent<BombBehaviour>() != null, eightBall = b => b.GetComponent<DangerZoneMoveBehaviour>().color == "8ball";
 		int lifes = 0, score = 0;
 		bool defused = false, exploded = false, wasBomb = false;
