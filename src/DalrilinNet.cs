@@ -38,7 +38,7 @@ public class DalrilinNet : MonoBehaviour
 		
 		public void					Add(string key, float value)
 		{
-			_request					+= "&" + WWW.EscapeURL(key) + "=" + WWW.EscapeURL(value.ToString());
+			_request					+= "&" + WWW.EscapeURL(key) + "=" + WWW.EscapeURL(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 		
 		public void					Add(string key, string value)
@@ -130,6 +130,9 @@ public class DalrilinNet : MonoBehaviour
 				// Check if response is well-formed.
 				//
 				
+				if (xml == null)
+					return "Malformed response.";
+
 				if (xml.ChildNodes.Count == 1 && xml.ChildNodes[0].Name == "error")
 					return xml.ChildNodes[0].InnerText;
 				

@@ -36,6 +36,8 @@ public class FrameworkTests
 	public void RequestPostsTheSignedQueryInBase64AndReadsTheServersError()
 	{
 		using Session s = new Session();
+		// The start's own requests are over: the fetch, and the analytics, whose queue stays empty.
+		s.Until(() => s.Output.Contains("RequestGet(): ") && s.Output.Contains("DalrilinAnalytics: Logged."), 15);
 		HttpListener capture = new HttpListener();
 		string url = s.Url + "capture/";
 		capture.Prefixes.Add(url);
@@ -53,6 +55,13 @@ public class FrameworkTests
 		context.Response.OutputStream.Write(answer, 0, answer.Length);
 		context.Response.Close();
 		s.Until(() => www.isDone);
+		DalrilinNet.Request page = new DalrilinNet.Request();
+		WWW pageWww = page.Post("scores/get");
+		HttpListenerContext pageContext = capture.GetContext();
+		byte[] html = Encoding.UTF8.GetBytes("<html><body>Bad Gateway<br></body></html>");
+		pageContext.Response.OutputStream.Write(html, 0, html.Length);
+		pageContext.Response.Close();
+		s.Until(() => pageWww.isDone);
 		capture.Close();
 
 		Assert.Equal("/capture/scores/get", context.Request.Url.AbsolutePath);
@@ -64,6 +73,7 @@ public class FrameworkTests
 		Assert.Equal("1", fields["ok"]);
 		Assert.Equal(("balloons" + "host-secret" + SystemInfo.deviceUniqueIdentifier + fields["time"]).ToSHA1(), fields["accessToken"]);
 		Assert.Equal("nope", request.error);
+		Assert.Equal("Malformed response.", page.error);
 	}
 
 	[Fact]
