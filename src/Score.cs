@@ -67,36 +67,36 @@ public class Score : MonoBehaviour
     {
 		int i;
 
-		// Row i fills the child named "Person" + i. More than ten entries would need rows that the
-		// holder does not have. Rows beyond the list's count keep their earlier text.
-		for (i = 0; i < names.Count; i++)
+		// Row i fills the child named "Person" + i, of the holder's ten. Rows beyond the list's count
+		// are emptied.
+		for (i = 0; i < 10; i++)
         {
 			GameObject name = TimeAttackScore.FindChild("Person" + i.ToString() + "/Name");
-            name.GetComponent<exSpriteFont>().text = names[i];
+            name.GetComponent<exSpriteFont>().text = i < names.Count ? names[i] : string.Empty;
             name.GetComponent<exSpriteFont>().Commit();
 			GameObject score = TimeAttackScore.FindChild("Person" + i.ToString() + "/Score");
-            score.GetComponent<exSpriteFont>().text = scores[i].ToString();
+            score.GetComponent<exSpriteFont>().text = i < names.Count ? scores[i].ToString() : string.Empty;
             score.GetComponent<exSpriteFont>().Commit();
 		}
 
-		for (i = 0; i < namesD.Count; i++)
+		for (i = 0; i < 10; i++)
 		{
 			GameObject name = DangerZoneScore.FindChild("Person" + i.ToString() + "/Name");
-            name.GetComponent<exSpriteFont>().text = namesD[i];
+            name.GetComponent<exSpriteFont>().text = i < namesD.Count ? namesD[i] : string.Empty;
             name.GetComponent<exSpriteFont>().Commit();
 			GameObject score = DangerZoneScore.FindChild("Person" + i.ToString() + "/Score");
-            score.GetComponent<exSpriteFont>().text = scoresD[i].ToString();
+            score.GetComponent<exSpriteFont>().text = i < namesD.Count ? scoresD[i].ToString() : string.Empty;
             score.GetComponent<exSpriteFont>().Commit();
 		}
 
-        for (i = 0; i < namesE.Count; i++)
+        for (i = 0; i < 10; i++)
 		{
 			GameObject name = EndlessGameScore.FindChild("Person" + i.ToString() + "/Name");
-            name.GetComponent<exSpriteFont>().text = namesE[i];
+            name.GetComponent<exSpriteFont>().text = i < namesE.Count ? namesE[i] : string.Empty;
             name.GetComponent<exSpriteFont>().Commit();
 			GameObject score = EndlessGameScore.FindChild("Person" + i.ToString() + "/Score");
             // Endless board, filled the same way as the two above, from namesE and scoresE.
-            score.GetComponent<exSpriteFont>().text = scoresE[i].ToString();
+            score.GetComponent<exSpriteFont>().text = i < namesE.Count ? scoresE[i].ToString() : string.Empty;
             score.GetComponent<exSpriteFont>().Commit();
 		}
 
@@ -142,11 +142,9 @@ public class Score : MonoBehaviour
 			yield break;
 		}
 
-        // The pending score submit and name change run as separate coroutines on Dalrilin.instance.
-        // This method does not wait for them, so the scores/get request can reach the server
-        // before they do.
-        Dalrilin.instance.StartCoroutine(Main.RequestSubmit());
-        Dalrilin.instance.StartCoroutine(Main.RequestChangeName());
+        // The pending score submit and name change run first, so the fetch sees them.
+        yield return Dalrilin.instance.StartCoroutine(Main.RequestSubmit());
+        yield return Dalrilin.instance.StartCoroutine(Main.RequestChangeName());
 
 		DalrilinNet.Request req = new DalrilinNet.Request();
 

@@ -1,4 +1,7 @@
 using System.Collections;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -97,10 +100,31 @@ public class StartTests
 		Assert.Equal("Guest", Session.Text("TimeAttackHolder/Person0/Name"));
 		Assert.Equal("1", Session.Text("TimeAttackHolder/Player/Position"));
 
+		second.Until(() => ((IList)DalrilinPrefs.O["DalrilinAnalytics"]).Count == 0, 15);
 		second.Server.Stop();
 		second.Load("Menu");
 		second.Until(() => second.Output.Contains("RequestGet(): Error."));
 		Assert.Equal("120", Session.Text("TimeAttackHolder/Person0/Score"));
+
+		// The fetch goes out only once the pending submit is answered.
+		HttpListener capture = new HttpListener();
+		capture.Prefixes.Add(second.Url + "capture/");
+		capture.Start();
+		DalrilinNet.instance.dorvoLia = second.Url + "capture/";
+		DalrilinPrefs.B["TimeAttackSync"] = false;
+		second.Load("Menu");
+		Task<HttpListenerContext> submit = capture.GetContextAsync();
+		Assert.True(submit.Wait(5000));
+		Task<HttpListenerContext> fetch = capture.GetContextAsync();
+		second.Run("wait 1");
+		Assert.False(fetch.IsCompleted);
+		byte[] ok = Encoding.UTF8.GetBytes("<r><success>ok</success></r>");
+		submit.Result.Response.OutputStream.Write(ok, 0, ok.Length);
+		submit.Result.Response.Close();
+		second.Until(() => fetch.IsCompleted);
+		Assert.EndsWith("/scores/submit", submit.Result.Request.Url.AbsolutePath);
+		Assert.EndsWith("/scores/get", fetch.Result.Request.Url.AbsolutePath);
+		capture.Close();
 	}
 
 	[Fact]

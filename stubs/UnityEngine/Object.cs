@@ -216,7 +216,7 @@ namespace UnityEngine
 		internal int frame;
 		internal bool done;
 
-		/// <summary>Runs the routine to its next yield; a yielded WWW holds it until the request is done.</summary>
+		/// <summary>Runs the routine to its next yield; a yielded WWW or coroutine holds it until that is done.</summary>
 		internal void Step()
 		{
 			try
@@ -230,7 +230,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool Waiting { get { return routine.Current is WWW www && !www.isDone; } }
+		internal bool Waiting { get { return routine.Current is WWW www && !www.isDone || routine.Current is Coroutine co && !co.done; } }
 	}
 
 	public class Transform : Component
