@@ -192,6 +192,7 @@ public class ButtonSelection : MonoBehaviour {
 			isPoped = false;
 			Menu.Prototypes.MenuStuff.MenuOverlay.SetActive(false);
 			Menu.Prototypes.PopUps.PlayPop.animation.Play("PopOutAnimation");
+			Menu.Prototypes.Buttons.PlayBackButton.SetActive(false);
 		}
 		
 		if(Input.GetKeyDown(KeyCode.Escape)
@@ -200,6 +201,7 @@ public class ButtonSelection : MonoBehaviour {
 			isPoped = false;
 			Menu.Prototypes.MenuStuff.MenuOverlay.SetActive(false);
 			Menu.Prototypes.PopUps.OptionsPop.animation.Play("PopOutAnimation");
+			Menu.Prototypes.Buttons.PlayBackButton.SetActive(false);
 		}
 		
 		if(Input.GetKeyDown(KeyCode.Escape)
@@ -208,6 +210,7 @@ public class ButtonSelection : MonoBehaviour {
 			isPoped = false;
 			Menu.Prototypes.MenuStuff.MenuOverlay.SetActive(false);
 			Menu.Prototypes.PopUps.ScoresPop.animation.Play("PopOutAnimation");
+			Menu.Prototypes.Buttons.PlayBackButton.SetActive(false);
 		}
 	}
 }

@@ -115,6 +115,8 @@ public class DalrilinAnalytics : DalrilinBehaviour
 
 		DalrilinNet.Request		request			= new DalrilinNet.Request();
 
+		_pending.Clear();
+
 		for (int i = 0; i < _log.Count; i++)
 		{
 			string	key		= _log[i].message;

@@ -30,6 +30,8 @@ public class Main : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
+		// Awake identifies a new device; a known one with no name change pending refreshes its ID and name.
+		if(DalrilinPrefs.B["DalrilinNameSync", false])
 		Dalrilin.instance.StartCoroutine(RequestIdentify());
 		
 		Application.LoadLevel("Menu");

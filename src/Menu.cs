@@ -21,7 +21,7 @@ public class Menu : MonoBehaviour {
 		}
 	}
 
-	private bool bootup;
+	private static bool bootup;
 	
 	void Awake () {
 		

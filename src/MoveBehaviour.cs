@@ -163,7 +163,7 @@ public class MoveBehaviour : DalrilinBehaviour {
 	private void RotateBalloon(){
 		var euler = gameObject.transform.localEulerAngles;
 		if(rotateToRight==false){
-			euler.z += 160f *Time.deltaTime * rotateSpeed;
+			euler.z += 150f *Time.deltaTime * rotateSpeed;
 			gameObject.transform.localEulerAngles = euler;
 		}
 		if(rotateToRight){
