@@ -206,7 +206,8 @@ public class PlayTests
 		using Session s = new Session();
 		s.Load("Game");
 		GameObject balloon = null;
-		s.Until(() => (balloon = Session.Balloon(b => b.transform.position.y > -100 && b.transform.position.y < 100)) != null, 20);
+		// Clear of the side edges, so that it does not drift out of view and go.
+		s.Until(() => (balloon = Session.Balloon(b => b.transform.position.y > -100 && b.transform.position.y < 100 && Math.Abs(b.transform.position.x) < 300)) != null, 20);
 		MoveBehaviour move = balloon.GetComponent<MoveBehaviour>();
 		LevelEnd level = GameObject.Find("Game").GetComponent<LevelEnd>();
 		GameObject freeze = Balloon("blue");
