@@ -13,15 +13,15 @@ public class CircleRaysBehaviour : MonoBehaviour {
 	}
 	
 	public void RotateCircleRays() {
-		Quaternion tempo = gameObject.transform.localRotation;
+		Quaternion rotation = gameObject.transform.localRotation;
 		
-		Vector3 tempo1 = tempo.eulerAngles;
+		Vector3 euler = rotation.eulerAngles;
 		
-		tempo1.z += (150.0f * Time.deltaTime) * config.rotateSpeed;
+		euler.z += (150.0f * Time.deltaTime) * config.rotateSpeed;
 			
-		tempo.eulerAngles = tempo1;	
+		rotation.eulerAngles = euler;	
 		
-		gameObject.transform.rotation = tempo;
+		gameObject.transform.rotation = rotation;
 	}
 	
 

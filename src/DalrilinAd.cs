@@ -118,11 +118,11 @@ public class DalrilinAd : MonoBehaviour
 	/// </summary>
 	public static void			ShowInterstitial()
 	{
-		int	timeSinceLastTime = DateTimeExt.ToUnixTime(System.DateTime.Now);
+		int	now = DateTimeExt.ToUnixTime(System.DateTime.Now);
 
 		// Times are Unix seconds. With a last time of 1000 and a limit of 120, nothing shows until
 		// 1120.
-		if (DalrilinPrefs.I["DalrilinAd:LastTime", 0] + (int)instance.InterstitialTimeLimit > timeSinceLastTime)
+		if (DalrilinPrefs.I["DalrilinAd:LastTime", 0] + (int)instance.InterstitialTimeLimit > now)
 			return;
 
 		if (CBBinding.hasCachedInterstitial(null) && Random.Range(0.0f, 100.0f) <= instance.ChartboostChance)
@@ -144,7 +144,7 @@ public class DalrilinAd : MonoBehaviour
 		}
 
 		// Stored even when no network showed anything, so a miss also starts the wait.
-		DalrilinPrefs.I["DalrilinAd:LastTime", 0] = timeSinceLastTime;
+		DalrilinPrefs.I["DalrilinAd:LastTime", 0] = now;
 	}
 
 	public static void			ShowBanner(Anchor anchor)

@@ -29,9 +29,9 @@ public class DalrilinCamera : MonoBehaviour
 
 			// ex2D objects in the newly loaded scene point at this camera, which is being
 			// destroyed, so they are pointed at Camera.main.
-			object[]		allSprites		= FindObjectsOfType(typeof(GameObject));
+			object[]		allObjects		= FindObjectsOfType(typeof(GameObject));
 
-			foreach (object obj in allSprites)
+			foreach (object obj in allObjects)
 			{
 				GameObject			go	= (GameObject)obj;
 

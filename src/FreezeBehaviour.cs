@@ -82,7 +82,7 @@ public class FreezeBehaviour : DalrilinBehaviour {
 					float speed = BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().StartSpeed*config.SlowSpeed;
 					BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().setSpeed(speed);
 				}else{
-					SensualFreeze(BalloonSpawn.allBalloons[i]);
+					SmoothFreeze(BalloonSpawn.allBalloons[i]);
 				}
 
 				// The isFreezed flag makes the rotation cut happen once per balloon, although this
@@ -130,13 +130,13 @@ public class FreezeBehaviour : DalrilinBehaviour {
 	/// frozen: frozen at y = -400 and now at -200 gives half StartSpeed, slowing smoothly towards
 	/// 0.
 	/// </summary>
-	public void SensualFreeze(GameObject balloon){
+	public void SmoothFreeze(GameObject balloon){
 		if(!balloon.GetComponent<MoveBehaviour>().isFreezed){
 			balloon.GetComponent<MoveBehaviour>().freezedDistance = -balloon.transform.position.y;
 		}
 		var Distance = (-(balloon.transform.position.y));
-		float speed = Distance/(balloon.GetComponent<MoveBehaviour>().freezedDistance);
-		balloon.GetComponent<MoveBehaviour>().setSpeed(balloon.GetComponent<MoveBehaviour>().StartSpeed*speed);
+		float fraction = Distance/(balloon.GetComponent<MoveBehaviour>().freezedDistance);
+		balloon.GetComponent<MoveBehaviour>().setSpeed(balloon.GetComponent<MoveBehaviour>().StartSpeed*fraction);
 		
 	}
 	

@@ -70,13 +70,13 @@ public class InitialSpeedUp : DalrilinBehaviour {
 	/// </summary>
 	/// <returns>The balloon parameters.</returns>
 	public static string GenerateRandomBalloon(){
-		var type = BalloonSpawn.balloonColors[Random.Range(0,BalloonSpawn.balloonColors.Count)];
+		var color = BalloonSpawn.balloonColors[Random.Range(0,BalloonSpawn.balloonColors.Count)];
 		// MoveBehaviour.Awake reads BalloonColor, so this must be set before
 		// AddComponent<MoveBehaviour>.
-		BalloonSpawn.BalloonColor = type;
-		var orientation = BalloonSpawn.balloonTypes[Random.Range(0,BalloonSpawn.balloonTypes.Count)];
+		BalloonSpawn.BalloonColor = color;
+		var balloonType = BalloonSpawn.balloonTypes[Random.Range(0,BalloonSpawn.balloonTypes.Count)];
 		
-		string res = type + orientation;
+		string res = color + balloonType;
 
 		return res;
 	}

@@ -23,7 +23,7 @@ public class PopTextBehaviour : MonoBehaviour {
 		var text = Game.Prototypes.BalloonStuff.clonedFloatText.Clone(pos);
 		// Shows the multiplier already applied by addPoints, so it must be called after scoring.
 		text.SetText((ScoreSystem.config.BalloonScore * ScoreSystem.scoreMultyplyer).ToString());
-		text.SetColor(SetPopedTextColor(balloonColor, balloon));
+		text.SetColor(GetPopedTextColor(balloonColor, balloon));
 		text.enabled = true;
 	}
 
@@ -36,7 +36,7 @@ public class PopTextBehaviour : MonoBehaviour {
 			text.SetText(ScoreSystem.config.BossBalloonScore.ToString());
 		}
 		
-		text.SetColor(SetPopedTextColor(balloonColor, balloon));
+		text.SetColor(GetPopedTextColor(balloonColor, balloon));
 		text.enabled = true;
 	}
 
@@ -45,14 +45,14 @@ public class PopTextBehaviour : MonoBehaviour {
 		Vector3 pos = new Vector3(balloon.transform.position.x + 60, balloon.transform.position.y + 100, balloon.transform.position.z -5);
 		var text = Game.Prototypes.BalloonStuff.clonedFloatText.Clone(pos);
 		text.SetText((DangerZoneScoreSystem.config.BalloonScore * DangerZoneScoreSystem.scoreMultyplyer).ToString());
-		text.SetColor(SetPopedTextColor(balloonColor, balloon));
+		text.SetColor(GetPopedTextColor(balloonColor, balloon));
 		text.enabled = true;
 	}
 
 	/// <summary>
 	/// Unknown colour names fall back to white.
 	/// </summary>
-	public static Color SetPopedTextColor(string color, GameObject text){
+	public static Color GetPopedTextColor(string color, GameObject balloon){
 		if(color == "red"){
 			return Color.red;
 		}
