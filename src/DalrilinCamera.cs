@@ -73,8 +73,8 @@ public class DalrilinCamera : MonoBehaviour
 			// If so scale height.
 			//
 
-			float		widthRatio	= (float)Screen.width / Width;
-			float		heightRatio	= (float)Screen.height / Height;
+			float		widthRatio	= Screen.width / Width;
+			float		heightRatio	= Screen.height / Height;
 
 			if (widthRatio > heightRatio)
 			{

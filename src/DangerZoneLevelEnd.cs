@@ -48,8 +48,7 @@ public class DangerZoneLevelEnd : MonoBehaviour {
 			
 			// Scores of 10000 or more are shrunk so five digits fit the score field.
 			if(DangerZoneScoreSystem.score >= 10000){
-				var ScaleThis = new Vector3(0.7f,0.7f,1);
-				Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount").transform.localScale = ScaleThis;
+				Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount").transform.localScale = new Vector3(0.7f,0.7f,1);
 				
 			}
 			
@@ -57,7 +56,7 @@ public class DangerZoneLevelEnd : MonoBehaviour {
 			
 			isPoped = true;
 			// Counts finished games across sessions.
-			int i = DalrilinPrefs.I["TimePlayed",0]; DalrilinPrefs.I["TimePlayed"] = i+1;
+			DalrilinPrefs.I["TimePlayed",0] += 1;
 			
 			Game.ShowAd();
 			

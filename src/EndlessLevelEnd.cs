@@ -59,7 +59,7 @@ public class EndlessLevelEnd : MonoBehaviour {
 			
 			isPoped = true;
 			
-			int i = DalrilinPrefs.I["TimePlayed",0]; DalrilinPrefs.I["TimePlayed"] = i+1;
+			DalrilinPrefs.I["TimePlayed",0] += 1;
 			
 			Game.ShowAd();
 			

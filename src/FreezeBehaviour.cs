@@ -88,8 +88,7 @@ public class FreezeBehaviour : DalrilinBehaviour {
 				// The isFreezed flag makes the rotation cut happen once per balloon, although this
 				// runs every frame while startFreeze is set.
 				if(!BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().isFreezed){
-					float rotSpeed = BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().rotateSpeed - (0.005f);
-					BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().rotateSpeed = rotSpeed;
+					BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().rotateSpeed -= 0.005f;
 					BalloonSpawn.allBalloons[i].GetComponent<MoveBehaviour>().isFreezed = true;
 				}
 			}

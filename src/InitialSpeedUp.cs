@@ -76,8 +76,6 @@ public class InitialSpeedUp : DalrilinBehaviour {
 		BalloonSpawn.BalloonColor = color;
 		var balloonType = BalloonSpawn.balloonTypes[Random.Range(0,BalloonSpawn.balloonTypes.Count)];
 		
-		string res = color + balloonType;
-
-		return res;
+		return color + balloonType;
 	}
 }

@@ -84,10 +84,8 @@ public class LevelEnd : MonoBehaviour {
 			DalrilinAd.HideBanner();
 			Game.Prototypes.BalloonStuff.PauseOverlay.SetActive(true);
 			Game.Prototypes.PopUps.TimeAttackWinPop.animation.Play("PopInAnimation");
-			Vector3 temp;
 			if(ScoreSystem.score >= 10000){
-				temp = new Vector3(0.7f, 0.7f, 1f);
-				Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount").transform.localScale = temp;
+				Game.Prototypes.PopUps.TimeAttackWinPop.FindChild("ScoreCount").transform.localScale = new Vector3(0.7f, 0.7f, 1f);
 			}
 			// Counting to score + 1 lets the counter reach the final score, e.g. 250 counts up to
 			// 251 exclusive.

@@ -17,13 +17,12 @@ public class Main : MonoBehaviour {
 		}
 		
 		//Login
-		if(!(DalrilinPrefs.S["DalrilinID", null] != null))
+		if(DalrilinPrefs.S["DalrilinID", null] == null)
 		Dalrilin.instance.StartCoroutine(RequestIdentify());
 		
-		GameObject go1 = DalrilinAudio.PlayMusic("Melody");
+		music = DalrilinAudio.PlayMusic("Melody");
 		
-		DontDestroyOnLoad(go1);
-		music = go1;
+		DontDestroyOnLoad(music);
 		
 	}
 
