@@ -35,12 +35,12 @@ public class InitialSpeedUp : DalrilinBehaviour {
 	public static void SpawnBaloon(){
 		var clonedBalloon = Game.Prototypes.BalloonStuff.MainBalloon.Clone();
 		// Spawns 500 units below the bottom edge so the balloon rises into view.
-		float rand_y = -Screen.height-500;
-		float rand_x = Random.Range(-Screen.width/2,Screen.width/2);
+		float y = -Screen.height-500;
+		float x = Random.Range(-Screen.width/2,Screen.width/2);
 		
 		// Each spawn is pushed 0.3 further forward in z so overlapping balloons draw in a stable
 		// order; the offset wraps after about 67 spawns.
-		var pos = new Vector3(rand_x, rand_y, -2+BalloonSpawn.ballonDelimiter);
+		var pos = new Vector3(x, y, -2+BalloonSpawn.ballonDelimiter);
 		BalloonSpawn.ballonDelimiter-=0.3f;
 		if(BalloonSpawn.ballonDelimiter<-20){
 			BalloonSpawn.ballonDelimiter = 0;
